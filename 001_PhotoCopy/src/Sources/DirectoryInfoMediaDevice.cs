@@ -6,7 +6,7 @@ public partial class DirectoryInfoMediaDevice : DirectoryInfoExternal
    public MediaDevice2 Device => id.GetDevice();
 
    /// <summary>
-   /// Device paths are not file-system paths, so the unresolved "mdev:" form is returned.
+   /// Device paths are not file-system paths, so the path on the device is returned unresolved.
    /// </summary>
    public override string FullName => OriginalPath;
 
@@ -17,6 +17,14 @@ public partial class DirectoryInfoMediaDevice : DirectoryInfoExternal
 
    public DirectoryInfoMediaDevice(string path) : this(new MediaDeviceIdentifier(path))
    {
+   }
+
+   /// <summary>
+   /// The base gets the path on the device; a whole device is its root "\".
+   /// </summary>
+   public DirectoryInfoMediaDevice(MediaDeviceIdentifier id) : base(id.Path ?? "\\")
+   {
+      this.id = id;
    }
 
    public override IEnumerable<FileInfoExternal> GetFiles(string searchPattern, SearchOption searchOption)

@@ -60,9 +60,10 @@ public class FileInfoExternal
          return subIfdDirectory?.GetDateTime(ExifDirectoryBase.TagDateTimeOriginal)
                 ?? file.CreationTime;
       }
-      catch (ImageProcessingException)
+      catch (Exception e) when (e is ImageProcessingException or MetadataException)
       {
-         // Non-image files land here and are dated by creation time.
+         // Non-image files and images without a valid DateTimeOriginal land here and are dated by
+         // creation time.
          return file.CreationTime;
       }
    }

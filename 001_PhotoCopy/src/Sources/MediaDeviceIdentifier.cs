@@ -24,8 +24,8 @@ public class MediaDeviceIdentifier
       }
 
       // The lazy first group ends at the first backslash, so "mdev:Cam\DCIM\100" gives the name
-      // "Cam" and the path "DCIM\100".
-      Match match = Regex.Match(path, @"mdev:(.*?)\\(.*)");
+      // "Cam" and the path "\DCIM\100", which keeps its leading backslash as ToString needs.
+      Match match = Regex.Match(path, @"mdev:(.*?)(\\.*)");
       if (match.Success)
       {
          DeviceName = EmptyToNull(match.Groups[1].Value);

@@ -26,6 +26,32 @@ namespace Sofa.Util.Helpers
                 return null;
             }, retries, delayMs, acceptedExceptions);
         }
+
+        /// <summary>
+        /// Synchronous twin of RunAsync: the same retry rule, with Thread.Sleep between tries.
+        /// </summary>
+        public static T Run<T>(Func<T> action, int retries, int delayMs, params Type[] acceptedExceptions)
+        {
+            Exception exception;
+
+            for (var i = 0; ; i++)
+                try
+                {
+                    return action();
+                }
+                catch (Exception e)
+                {
+                    exception = e;
+
+                    var isAffirming = acceptedExceptions.Any(acceptedException => acceptedException.IsAssignableFrom(e.GetType()));
+                    if (!isAffirming || retries <= i)
+                        break;
+
+                    Thread.Sleep(delayMs);
+                }
+
+            throw exception;
+        }
           
         public static async Task<T> RunAsync<T>(Func<Task<T>> action, int retries, int delayMs, Type acceptedException) 
             => await RunAsync<T>(action, retries, delayMs, acceptedException.OneItemArray());

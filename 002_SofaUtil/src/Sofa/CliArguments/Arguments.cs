@@ -1,0 +1,6 @@
+namespace Sofa.CliArguments;
+
+public class Arguments
+{
+    public string[] AsArray { get; init; } = [];
+}
