@@ -69,9 +69,10 @@ public class ArgumentParser
             Give(OptionKeys.Keyless, keyless.SpaceDelimitedString());
         }
 
+        var help = options.GetHelp();
         foreach (var option in options.Where(given.ContainsKey))
         {
-            option.OnOption(new() { Value = given[option], OptionHelp = options.GetHelp() });
+            option.OnOption(new() { Value = given[option], OptionHelp = help });
         }
     }
 }
