@@ -52,7 +52,7 @@ internal class Status
 			else
 			{
 				// Files not in the list are always printed, not throttled like the progress dots.
-				console.WriteLine("not in file list: " + file.Target.FullName);
+				console.WriteLine("not in file list: " + (file.Target?.FullName ?? file.Source.FullName));
 			}
 
 			if (file.Source.HasArchiveFlag())

@@ -173,5 +173,10 @@ public class JobsTests : IDisposable
         Assert.Contains("File list: VolSerNo_.txt", output);
         Assert.Contains($"not in file list: {TargetFile("2023_01_01/c.jpg")}", output);
         Assert.Contains("Number of files in source directory: 3 files, 2 in file list", output);
+
+        output = Execute("script", ["-qec", $"dotnet {typeof(Copier).Assembly.Location} {Source} -st", "/dev/null"]);
+
+        Assert.Contains($"not in file list: {Path.Combine(Source, "101", "c.jpg")}", output);
+        Assert.Contains("Number of files in source directory: 3 files, 2 in file list", output);
     }
 }
