@@ -20,7 +20,7 @@ internal class FilesEnum : IEnumerable<TransferFile>
 
     private IEnumerable<TransferFile> EnumerateFiles()
     {
-        var enumerator = files.GetEnumerator();
+        using var enumerator = files.GetEnumerator();
         while (true)
         {
             TransferFile file = null;

@@ -23,7 +23,7 @@ internal class Status
 		void ifConsoleKeyAvailable() => new ConsoleKeys(processKeys).Process();
 
 		// The file list is looked up by the serial number of the source drive.
-		var fileListFile = FileListFile.GetFile(files.GetSourceDriveInfo().SerialNo);
+		var fileListFile = FileListFile.GetFile(files.GetSourceDriveInfo()?.SerialNo);
 		FileList fileList = null;
 		if (fileListFile.Exists)
 		{
@@ -81,6 +81,6 @@ internal class Status
 		Console.WriteLine($"Number of files in source directory: {noOfFiles} files, {noOfFilesInFileList} in file " +
 			$"list, {noOfArchivedFiles} with archive flag");
 
-		outputter.WriteLine(files.GetSourceDriveInfo().Formatted());
+		outputter.WriteLine(files.GetSourceDriveInfo()?.Formatted());
 	}
 }

@@ -84,6 +84,7 @@ public class JobsTests : IDisposable
         Assert.Equal(2, Directory.GetFiles(Target, "*", SearchOption.AllDirectories).Length);
         Assert.True(File.Exists(TargetFile("2022_05_03/b.JPG")));
         Assert.Contains("0 files copied, 2 files skipped.", Run(Source, Target));
+        Assert.Contains("0 files copied, 0 files skipped.", Run(Directory.CreateDirectory(Path.Combine(root, "empty")).FullName, Target));
     }
 
     [Fact]
@@ -178,5 +179,10 @@ public class JobsTests : IDisposable
 
         Assert.Contains($"not in file list: {Path.Combine(Source, "101", "c.jpg")}", output);
         Assert.Contains("Number of files in source directory: 3 files, 2 in file list", output);
+
+        var empty = Directory.CreateDirectory(Path.Combine(root, "empty")).FullName;
+        output = Execute("script", ["-qec", $"dotnet {typeof(Copier).Assembly.Location} {empty} -st", "/dev/null"]);
+
+        Assert.Contains("Number of files in source directory: 0 files, 0 in file list", output);
     }
 }

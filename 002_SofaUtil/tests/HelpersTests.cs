@@ -73,6 +73,9 @@ public class HelpersTests
         var file = new FileInfo("/photos/report.txt");
         Assert.Equal("/photos/report_1.txt", file.NewName(name => name + "_1").FullName);
         Assert.Equal("/photos/txt.report", file.NewNameExt((name, extension) => $"{extension}.{name}").FullName);
+        file = new FileInfo("/photos/README");
+        Assert.Equal("/photos/README_1", file.NewName(name => name + "_1").FullName);
+        Assert.Equal("/photos/README_1", file.NewNameExt((name, extension) => $"{name}_1{extension}").FullName);
     }
 
     [Fact]
@@ -80,6 +83,7 @@ public class HelpersTests
     {
         Assert.Equal(".txt", new FileExtension("txt").Extension);
         Assert.Equal(".txt", new FileExtension(".txt").ToString());
+        Assert.Equal("", FileExtension.Empty.Extension);
         Assert.True(new FileAssociationInfo { ProgId = "appX4z" }.IsUwp);
         Assert.False(new FileAssociationInfo { ProgId = "txtfile" }.IsUwp);
         Assert.False(new FileAssociationInfo().IsUwp);

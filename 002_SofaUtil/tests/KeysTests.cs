@@ -14,6 +14,7 @@ public class KeysTests
         Assert.Equal(["c1", "b1", "a1", "a2"], sorted);
         Assert.True(new Key(1, "a") < new Key(1, "b"));
         Assert.Equal(new Key(1, null!), new Key(1, null!));
+        Assert.Contains(new Key(1, "a"), new HashSet<Key> { new Key(1, "a") });
         Assert.Throws<ArgumentException>(() => new Key(1).CompareTo(new Key(1, 2)));
     }
 

@@ -30,7 +30,7 @@ internal class Copier
       FileList? fileList = null;
       if (!UseArchiveFlag)
       {
-         var fileListFile = FileListFile.GetFile(files.GetSourceDriveInfo().SerialNo);
+         var fileListFile = FileListFile.GetFile(files.GetSourceDriveInfo()?.SerialNo);
          if (!fileListFile.Exists && !AddFileList && !initializing)
          {
             console.WriteLine($"File list {fileListFile.FullName} does not exist, so no file is copied. " +

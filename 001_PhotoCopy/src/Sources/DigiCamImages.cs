@@ -85,11 +85,16 @@ public class DigiCamImages
 
       foreach (var device in MediaDevice2Factory.Open(IsDcimDirectoryContained))
       {
-         yield return new DirectoryInfoMediaDevice(new MediaDeviceIdentifier(
-            device.FriendlyName, device.SerialNumber, dcimDirectory!));
-         // The device is closed only when the caller resumes enumeration; stopping early leaves it
-         // open.
-         device.Close();
+         try
+         {
+            yield return new DirectoryInfoMediaDevice(new MediaDeviceIdentifier(
+               device.FriendlyName, device.SerialNumber, dcimDirectory!));
+         }
+         finally
+         {
+            // Also runs when the caller stops enumerating early.
+            device.Close();
+         }
       }
    }
 

@@ -69,9 +69,9 @@ internal class Files
       return directory.Exists;
    }
 
-   public DriveInfo2 GetSourceDriveInfo()
+   public DriveInfo2? GetSourceDriveInfo()
    {
-      // Throws when the source has no files, since drive info is taken from the first file.
-      return GetFiles().First().Source.GetSourceDriveInfo();
+      // Null when the source has no files, since drive info is taken from the first file.
+      return GetFiles().FirstOrDefault()?.Source.GetSourceDriveInfo();
    }
 }

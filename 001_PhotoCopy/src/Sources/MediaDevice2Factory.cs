@@ -32,8 +32,8 @@ public class MediaDevice2Factory
          MediaDevice2? mediaDevice = null;
          try
          {
-            // Non-matching devices are disconnected; matching ones stay connected and are owned by
-            // the caller.
+            // Non-matching devices are disconnected and disposed; matching ones stay connected and
+            // are owned by the caller.
             if (IsStorageDevice(device) && deviceMatches(device))
             {
                mediaDevice = new MediaDevice2(device);
@@ -41,11 +41,13 @@ public class MediaDevice2Factory
             else
             {
                device.Disconnect();
+               device.Dispose();
             }
          }
          catch
          {
             device.Disconnect();
+            device.Dispose();
          }
 
          if (mediaDevice != null)

@@ -252,7 +252,7 @@ public static class FileAssociation
     {
         Command = 1,
         Executable = 2,
-        FriendlyAppName = 6,
-        ProgId = 10
+        FriendlyAppName = 4,
+        ProgId = 20
     }
 }

@@ -13,9 +13,9 @@ public static class FileInfoExtensions
     {
         var name = Path.GetFileNameWithoutExtension(file.Name);
         var ext = Path.GetExtension(file.Name);
-        // Strips the leading dot, so the callback sees "txt".
-        ext = ext.Substring(1, ext.Length - 1);
-        return file.Directory.File($"{getName(name)}.{ext}");
+        // Strips the leading dot, if any, which is put back only when there is an extension.
+        ext = ext.TrimStart('.');
+        return file.Directory.File(ext == "" ? getName(name) : $"{getName(name)}.{ext}");
     }
 
     /// <summary>
@@ -26,7 +26,7 @@ public static class FileInfoExtensions
     {
         var name = Path.GetFileNameWithoutExtension(file.Name);
         var ext = Path.GetExtension(file.Name);
-        ext = ext.Substring(1, ext.Length - 1);
+        ext = ext.TrimStart('.');
         return file.Directory.File(getName(name, ext));
     }
 }

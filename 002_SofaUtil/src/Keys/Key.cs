@@ -114,7 +114,7 @@ public class Key : IComparable, IEqualityComparer
             var hash = 17;
             for (var j = 0; j < keys.Length; j++)
             {
-                hash = (hash * 23) + keys[j].GetHashCode();
+                hash = (hash * 23) + (keys[j].Key?.GetHashCode() ?? 0);
             }
 
             return hash;
