@@ -106,7 +106,7 @@ public static class FileAssociation
     }
 
     /// <summary>
-    /// Starts with 260 chars. On 0x7A, retries once with the size the first call wrote to cchOut.
+    /// Starts with 260 chars. On E_POINTER, retries once with the size the first call wrote to cchOut.
     /// Any other failure gives null.
     /// </summary>
     private static string? TryAssocQueryString(AssocStr what, string extension)
@@ -116,7 +116,7 @@ public static class FileAssociation
         var result = AssocQueryString(AssocF.None, what, extension, null, sb, ref cchOut);
         if (result == 0)
             return sb.ToString();
-        if (result == 0x7A) // buffer too small
+        if (result == 0x80004003) // E_POINTER: buffer too small
         {
             sb = new StringBuilder(capacity: (int) cchOut);
             result = AssocQueryString(AssocF.None, what, extension, null, sb, ref cchOut);

@@ -89,7 +89,7 @@ public class Key : IComparable, IEqualityComparer
 
     /// <summary>
     /// Equality means CompareTo returns 0, so it follows each element's comparer rather than
-    /// reference or field equality.
+    /// reference or field equality. A null, a non-key or a key of another length is not equal.
     /// </summary>
     public override bool Equals(object? obj)
     {
@@ -98,7 +98,7 @@ public class Key : IComparable, IEqualityComparer
             return true;
         }
 
-        if (obj == null)
+        if (obj is not Key otherKey || otherKey.keys.Length != keys.Length)
         {
             return false;
         }
