@@ -21,7 +21,7 @@ internal class CopierOptions
 		// Starts with no directories, so with no keyless argument GetToCopy returns null and the
 		// help is shown.
 		var filesFactory = new FilesFactory([]);
-		var datePattern = @"yyyy_MM_dd";
+		var datePattern = Files.DefaultDatePattern;
 		var useExistingTargetDirectories = false;
 		var targetDirectoryNeeded = true;
 
