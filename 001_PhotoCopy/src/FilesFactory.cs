@@ -51,12 +51,10 @@ internal class FilesFactory
 				{
 					throw new OptionsException("No source directory D:\\DCIM etc. found.");
 				}
-				DirectoryInfo targetDirectory = null;
-				return new Files(sourceDirectory, targetDirectory);
+				return new Files(sourceDirectory, null);
 			case 1:
 				var source = DirectoryInfoFactory.CreateDirectoryInfo(directories[0]);
-				DirectoryInfo target = null;
-				return new Files(source, target);
+				return new Files(source, null);
 			case 2:
 				var source2 = DirectoryInfoFactory.CreateDirectoryInfo(directories[0]);
 				var target2 = new DirectoryInfo(directories[1]);

@@ -28,8 +28,7 @@ public class DigiCamImages
 
       // Both sequences are lazy, so drives and devices are probed only while the caller
       // enumerates.
-      IEnumerable<DirectoryInfoExternal> result = GetFileSystemImageDirectories();
-      return result.Concat(GetMediaDeviceImageDirectories());
+      return GetFileSystemImageDirectories().Concat(GetMediaDeviceImageDirectories());
    }
 
    #region File system
@@ -79,8 +78,7 @@ public class DigiCamImages
             .Where(IsDcimDirectory)
             .FirstOrDefault();
 
-         bool found = dcimDirectory != null;
-         return found;
+         return dcimDirectory != null;
       }
 
       foreach (var device in MediaDevice2Factory.Open(IsDcimDirectoryContained))

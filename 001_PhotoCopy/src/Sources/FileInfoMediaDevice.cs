@@ -65,11 +65,9 @@ public class FileInfoMediaDevice : FileInfoExternal
          // Rewinds the stream so that the metadata reader starts at byte 0.
          stream.Position = 0;
 
-         DateTime creationTime =
-            GetExifDateTimeOrNull(
+         return GetExifDateTimeOrNull(
                ImageMetadataReader.ReadMetadata(stream).OfType<ExifSubIfdDirectory>().FirstOrDefault())
             ?? FileCreationTime();
-         return creationTime;
       }
       catch (ImageProcessingException)
       {
@@ -92,12 +90,11 @@ public class FileInfoMediaDevice : FileInfoExternal
          MediaDevices.FunctionalCategory.Storage);
       // Only the first storage of the device is reported.
       MediaDevices.MediaStorageInfo storageInfo = Device.GetStorageInfo(storageIds.First());
-      DriveInfo2 result = new(
+      return new DriveInfo2(
          driveLetter: Device.FriendlyName,
          totalSize: (long)storageInfo.Capacity,
-         usedSize: (long)(storageInfo.Capacity - storageInfo.FreeSpaceInBytes)
-            , serialNo: Device.SerialNumber
+         usedSize: (long)(storageInfo.Capacity - storageInfo.FreeSpaceInBytes),
+         serialNo: Device.SerialNumber
       );
-      return result;
    }
 }
