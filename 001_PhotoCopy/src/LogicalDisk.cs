@@ -28,8 +28,8 @@ public class LogicalDisk
 	public static IEnumerable<LogicalDisk> GetDisks()
 	{
 		// Queries WMI, so this runs only on Windows.
-		var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_LogicalDisk").Get().Cast<ManagementObject>();
-		foreach (var item in searcher)
+		var disks = new ManagementObjectSearcher("SELECT * FROM Win32_LogicalDisk").Get().Cast<ManagementObject>();
+		foreach (var item in disks)
 		{
 			yield return new(
 				item["DeviceID"]?.ToString(),

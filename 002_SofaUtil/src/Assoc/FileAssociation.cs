@@ -89,11 +89,11 @@ public static class FileAssociation
         try
         {
             var hashPath = $@"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\{extension}\UserChoice";
-            using var os = Registry.CurrentUser.OpenSubKey(hashPath);
+            using var userChoiceKey = Registry.CurrentUser.OpenSubKey(hashPath);
             // A non-empty Hash under UserChoice marks the association as read-only here.
-            if (os != null)
+            if (userChoiceKey != null)
             {
-                if (os.GetValue("Hash") is string hash && !string.IsNullOrEmpty(hash))
+                if (userChoiceKey.GetValue("Hash") is string hash && !string.IsNullOrEmpty(hash))
                     info = info with { IsReadOnly = true };
             }
         }

@@ -81,10 +81,9 @@ public class Key : IComparable, IEqualityComparer
         return x!.Equals(y);
     }
 
-    // ReSharper disable once InconsistentNaming
     public int GetHashCode(object obj)
     {
-        return obj is Key Key ? Key.GetHashCode() : obj.GetHashCode();
+        return obj is Key key ? key.GetHashCode() : obj.GetHashCode();
     }
 
     /// <summary>
